@@ -47,7 +47,7 @@ namespace Common.CQRSNancyServiceInfrastructure
 				{
 					foreach (var notifier in notifierArray)
 					{
-						await ((CommandMessageNotifier<DomainCommand>)(object)notifier).SendNotification(c);
+						await (Task)notifier.GetType().GetMethod("SendNotification", new[] { type }).Invoke(notifier, new object[] { c });
 					}
 				}
 			}
