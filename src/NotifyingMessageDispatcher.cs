@@ -39,7 +39,7 @@ namespace Common.CQRSNancyServiceInfrastructure
 		{
 			await base.SendCommand(c, type);
 
-			if (c != null)
+			if (c != null && _notifierCollection != null)
 			{
 				// Matches on exact Type equality with the runtime type passed in.
 				var notifierArray = _notifierCollection.Where(t => t.CommandType == type)?.ToList();
