@@ -42,8 +42,8 @@ namespace Common.CQRSNancyServiceInfrastructure
 			if (c != null && _notifierCollection != null)
 			{
 				// Matches on exact Type equality with the runtime type passed in.
-				var notifierArray = _notifierCollection.Where(t => t.CommandType == type)?.ToList();
-				if (notifierArray != null && notifierArray.Any())
+				var notifierArray = _notifierCollection.Where(t => t.CommandType == type).ToList();
+				if (notifierArray.Any())
 				{
 					foreach (var notifier in notifierArray)
 					{
