@@ -42,10 +42,10 @@ namespace Common.CQRSNancyServiceInfrastructure
 			if (c != null && _notifierCollection != null)
 			{
 				// Matches on exact Type equality with the runtime type passed in.
-				var notifierArray = _notifierCollection.Where(t => t.CommandType == type).ToList();
-				if (notifierArray.Any())
+				var notifiers = _notifierCollection.Where(t => t.CommandType == type).ToList();
+				if (notifiers.Any())
 				{
-					foreach (var notifier in notifierArray)
+					foreach (var notifier in notifiers)
 					{
 						await (Task)notifier.GetType().GetMethod("SendNotification", new[] { type }).Invoke(notifier, new object[] { c });
 					}
